@@ -91,9 +91,9 @@ public class GameTests {
 		Assert.All(Signal.texts, t => Assert.True(t.activeSelf));
 		Assert.Equal("0", Signal.texts[0].name);
 		// Each letter trails the one before it.
+		Vector3 position = target.transform.position;
 		for (int i = 1; i < Signal.texts.Count; i++)
 		{
-			Vector3 position = target.transform.position;
 			Assert.True(Vector3.Distance(Signal.texts[i].transform.position, position) > Vector3.Distance(Signal.texts[i - 1].transform.position, position));
 		}
 		target.transform.position += new Vector3(2, 0, 0);
