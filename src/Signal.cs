@@ -197,7 +197,7 @@ public class Signal : MonoBehaviour {
 		return result;
 	}
 
-	public static void RestTextPos(Transform _tr)
+	public static void ResetTextPos(Transform _tr)
 	{
 		foreach (var ST in texts)
 		{
