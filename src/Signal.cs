@@ -171,11 +171,11 @@ public class Signal : MonoBehaviour {
 		{
 			for (int i = 0; i < text.Length; i++)
 			{
-				GameObject ST = Instantiate(textObj,transform);
+				GameObject letter = Instantiate(textObj,transform);
 				// Index names are later read back by IntParseFast for sorting.
-				ST.name = i.ToString();
-				texts.Add(ST);
-				ST.GetComponent<TextMesh>().text = text.Substring(i,1);
+				letter.name = i.ToString();
+				texts.Add(letter);
+				letter.GetComponent<TextMesh>().text = text.Substring(i,1);
 			}
 		}
 	}
@@ -199,9 +199,9 @@ public class Signal : MonoBehaviour {
 
 	public static void ResetTextPos(Transform _tr)
 	{
-		foreach (var ST in texts)
+		foreach (var letter in texts)
 		{
-			ST.transform.position = _tr.position;
+			letter.transform.position = _tr.position;
 		}
 	}
 
