@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using System.Linq;
 using UnityEngine.UI;
 
 /// <summary>
@@ -130,7 +129,7 @@ public class Signal : MonoBehaviour {
 		{
 			// Only the lead letter heads for the target; the rest follow the one before them.
 			texts[0].transform.position += tarDir.normalized* speed * Time.deltaTime;
-			for (int i = 1; i < texts.Count(); i++)
+			for (int i = 1; i < texts.Count; i++)
 			{
 				texts[i].transform.position = Vector3.Lerp(texts[i].transform.position,texts[i-1].transform.position,speed*Time.deltaTime);
 			}
@@ -138,7 +137,7 @@ public class Signal : MonoBehaviour {
 
 		if (_tarMove.received)
 		{
-			for (int i = 0; i < texts.Count(); i++)
+			for (int i = 0; i < texts.Count; i++)
 			{
 				texts[i].transform.position = Vector3.Lerp(texts[i].transform.position,signalTarget.transform.position,0.5f*speed*Time.deltaTime);
 				// Once the lead letter is close, each letter visited this frame is hidden; the
