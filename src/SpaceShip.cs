@@ -59,7 +59,7 @@ public class SpaceShip : MonoBehaviour {
 			_sigMove.received = false;
 			// Letters restart at the muzzle child, and movedDistane resets so attenuation starts
 			// from zero.
-			Signal.ResetTextPos(transform.GetChild(0).transform);
+			Signal.ResetTextPos(transform.GetChild(0));
 			signal.GetComponent<Signal>().movedDistane = 0;
 			
 			_sigMove.canMove = true;
